@@ -2,7 +2,7 @@ using System;
 
 namespace Interop.Office.Core
 {
-    internal class ProcessString
+    internal partial class ProcessString
     {
         internal int GetStringLength(string str)
         {

@@ -32,6 +32,13 @@ namespace MD3Dtool
         private MDClient.Transport tsp;
         private bool bAutoClose;
 
+        public UpdateForm(MDClient.Transport tsp, bool bAutoClose)
+        {
+            InitializeComponent();
+            this.tsp = tsp;
+            this.bAutoClose = bAutoClose;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -648,7 +655,7 @@ namespace MD3Dtool
             bool flag = true;
             foreach (System.Windows.Forms.ListViewItem li in listCanUpdate.Items)
             {
-                if (li.ImageIndex != 1)
+                if (li.ImageIndex == 1)
                 {
                     flag = false;
                     break;

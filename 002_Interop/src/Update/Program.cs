@@ -42,7 +42,7 @@ namespace Update
                 ClientTransport = new Transport(UpdateForm.fntWeb_ServerIP, UpdateForm.fntWeb_ServerPort);
 
                 Result = ClientTransport.FileInfo("<file-info-key>");
-                if (Result.StartsWith("<error-prefix>"))
+                if (Result.StartsWith("Error:"))
                 {
                     throw new Exception(Result);
                 }
@@ -54,7 +54,7 @@ namespace Update
                 //检测到新版本
                 if (fntWeb_LastUpdateTime > fntWeb_LastUpdateOKTime || !CheckUpdate)
                 {
-                    string DownResult = ClientTransport.TCPDownFile("<remote-file>", AllData.StartUpPath + "<local-file>");
+                    string DownResult = ClientTransport.TCPDownFile("<remote-file>", AllData.StartUpPath + @"/Update/UpdateList.tmp");
                     if (DownResult != "")
                     {
                         throw new Exception(DownResult);

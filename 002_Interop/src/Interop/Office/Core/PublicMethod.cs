@@ -12,7 +12,7 @@ namespace Interop.Office.Core
     class PublicMethod
     {
         //私有字段//
-        private string KeyName;
+        private string KeyName = System.Windows.Forms.Application.ProductName;
         
         //方法//
         /// <summary>

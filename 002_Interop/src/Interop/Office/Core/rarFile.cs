@@ -58,7 +58,7 @@ namespace Interop.Office.Core
             string winrarPatch;
 
             // The key must exist, otherwise Key is null and the next line throws.
-            Key = Registry.ClassesRoot.OpenSubKey("\\WinRAR.exe\\shell\\open\\command");
+            Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
             value = Key.GetValue("");
             winrarPatch = value.ToString();
             Key.Close();
@@ -140,7 +140,7 @@ namespace Interop.Office.Core
                 RegistryKey Key;
                 object value;
                 string winrarPatch;
-                Key = Registry.ClassesRoot.OpenSubKey("\\WinRAR.exe\\shell\\open\\command");
+                Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
                 value = Key.GetValue("");
                 winrarPatch = value.ToString();
                 Key.Close();
@@ -151,8 +151,8 @@ namespace Interop.Office.Core
                 String rarSave;
                 
                 //First it checked if the directorry exists if not the method will create it
-                if (!System.IO.Directory.Exists(unRarPath + "\\" + rarName.Substring(0, rarName.LastIndexOf(".") - 1)))
-                    System.IO.Directory.CreateDirectory(unRarPath + "\\" + rarName.Substring(0, rarName.LastIndexOf(".") - 1));
+                if (!System.IO.Directory.Exists(unRarPath + "\\" + rarName.Substring(0, rarName.LastIndexOf("."))))
+                    System.IO.Directory.CreateDirectory(unRarPath + "\\" + rarName.Substring(0, rarName.LastIndexOf(".")));
 
 
                 //Setting up the .rar extractor
@@ -194,7 +194,7 @@ namespace Interop.Office.Core
                 RegistryKey Key;
                 object value;
                 string winrarPatch;
-                Key = Registry.ClassesRoot.OpenSubKey("\\WinRAR.exe\\shell\\open\\command");
+                Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
                 value = Key.GetValue("");
                 winrarPatch = value.ToString();
                 Key.Close();
@@ -253,7 +253,7 @@ namespace Interop.Office.Core
                 object value;
                 string winrarPatch;
 
-                Key = Registry.ClassesRoot.OpenSubKey("\\WinRAR.exe\\shell\\open\\command");
+                Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
                 value = Key.GetValue("");
                 winrarPatch = value.ToString();
                 Key.Close();
@@ -312,7 +312,7 @@ namespace Interop.Office.Core
                 object value;
                 string winrarPatch;
 
-                Key = Registry.ClassesRoot.OpenSubKey("\\WinRAR.exe\\shell\\open\\command");
+                Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
                 value = Key.GetValue("");
                 winrarPatch = value.ToString();
                 Key.Close();
