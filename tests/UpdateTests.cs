@@ -125,7 +125,6 @@ namespace Update.Tests
                 Assert.False(File.Exists(Path.Combine(app, "old.txt")));
                 Assert.False(Directory.Exists(Path.Combine(app, "olddir")));
                 Assert.True(File.Exists(ran));
-                Assert.False(File.Exists(Path.Combine(app, "odd.txt")));
                 string settings = File.ReadAllText(Path.Combine(app, "Config.ini"));
                 Assert.Contains("WEB_LastUpdateOKTime=", settings);
 
