@@ -103,6 +103,11 @@ namespace Update.Tests
         {
             // Windows has HKLM\Software from the start; Mono's registry only once it is created.
             Registry.LocalMachine.CreateSubKey("Software").Close();
+            string own = "Software\\" + typeof(PublicMethod).GetField("KeyName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm);
+            if (Registry.LocalMachine.OpenSubKey(own) != null) Registry.LocalMachine.DeleteSubKeyTree(own);
+            Assert.Equal("", pm.ReadRegedit("InstallPath"));
+            Assert.Null(Registry.LocalMachine.OpenSubKey(own));
+
             string value = Guid.NewGuid().ToString();
             Assert.Equal("4904", pm.WriteRegedit("InstallPath", value));
             Assert.Equal(value, pm.ReadRegedit("InstallPath"));
@@ -138,26 +143,26 @@ namespace Update.Tests
             string outDir = Path.Combine(folder, "out");
             Assert.Equal("", rar.unRAR(folder, "pack.rar", outDir));
             Assert.True(Directory.Exists(Path.Combine(outDir, "pack")));
-            Assert.Equal(folder + " -x + pack.rar " + outDir, Log());
+            Assert.Equal(folder + " x pack.rar " + outDir + "\\pack", Log());
 
             File.Delete(log);
             string outDir2 = Path.Combine(folder, "out2");
             Assert.Equal("", rar.unRAR(folder, "pack.rar", outDir2, "name"));
             Assert.True(Directory.Exists(outDir2));
-            Assert.Equal(folder + " -s- -x pack.rar " + outDir2, Log());
+            Assert.Equal(folder + " x -s- pack.rar " + outDir2, Log());
 
             File.Delete(log);
             string saveDir = Path.Combine(folder, "save");
-            rar.RARsave(folder, "a.txt", saveDir, "pack.rar");
+            rar.RARsave(folder, "pack.rar", saveDir, "a.txt");
             Assert.True(Directory.Exists(saveDir));
-            Assert.Equal(folder + " a -m4 -r -- " + saveDir + " pack.rar a.txt", Log());
+            Assert.Equal(folder + " a -m4 -r -- " + saveDir + "\\pack.rar a.txt", Log());
 
             File.Delete(log);
             string archive = Path.Combine(folder, "x.rar"), target = Path.Combine(folder, "x");
             typeof(rarFile).GetMethod("DecompressRAR", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(rar, new object[] { archive, target, false });
             Assert.True(Directory.Exists(target));
-            Assert.EndsWith(" x -ta-o+ -p1 -- " + archive + " " + target, Log());
+            Assert.EndsWith(" x -o+ -p1 -- " + archive + " " + target, Log());
         }
 
         [Fact]
@@ -166,12 +171,49 @@ namespace Update.Tests
             string source = Path.Combine(folder, "src.txt"), archive = Path.Combine(folder, "src.rar");
             File.WriteAllText(source, "s");
             rar.RARsave1(source, archive, true);
-            Assert.EndsWith(" " + archive + " " + source, Log());
+            Assert.EndsWith(" a " + archive + " " + source, Log());
             Assert.True(File.Exists(source));
 
             File.WriteAllText(archive, "r");
             rar.RARsave1(source, archive, true);
             Assert.False(File.Exists(source));
+        }
+
+        [Fact]
+        public void AFailingArchiverDeletesNothing()
+        {
+            string failing = Path.Combine(folder, "failing.sh");
+            File.WriteAllText(failing, "#!/bin/sh\nexit 2\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + failing + "\"").WaitForExit();
+            Registry.ClassesRoot.CreateSubKey("WinRAR.exe\\shell\\open\\command").SetValue("", "\"" + failing + "\" \"%1\"");
+            string source = Path.Combine(folder, "src.txt"), archive = Path.Combine(folder, "src.rar");
+            File.WriteAllText(source, "s");
+            File.WriteAllText(archive, "r");
+
+            rar.RARsave1(source, archive, true);
+            Assert.True(File.Exists(source));
+            typeof(rarFile).GetMethod("DecompressRAR", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(rar, new object[] { archive, Path.Combine(folder, "x"), true });
+            Assert.True(File.Exists(archive));
+        }
+
+        [Fact]
+        public void TheBundledArchiverIsUsedWhenNoneIsRegistered()
+        {
+            Registry.ClassesRoot.DeleteSubKeyTree("WinRAR.exe");
+            string extra = Path.Combine(AllData.StartUpPath, "Extra");
+            Directory.CreateDirectory(extra);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WinRAR.exe"), Path.Combine(extra, "WinRAR.exe"), true);
+            try
+            {
+                string source = Path.Combine(folder, "src.txt"), archive = Path.Combine(folder, "src.rar");
+                rar.RARsave1(source, archive, false);
+                Assert.EndsWith(" a " + archive + " " + source, File.ReadAllText(Path.Combine(extra, "WinRAR.log")).Trim());
+            }
+            finally
+            {
+                Directory.Delete(extra, true);
+            }
         }
     }
 }

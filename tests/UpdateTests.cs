@@ -24,7 +24,6 @@ namespace Update.Tests
 
         static int FreePort()
         {
-            // The settings read the port as a short, so the port stays below 32768.
             Random random = new Random();
             while (true)
             {
@@ -106,7 +105,8 @@ namespace Update.Tests
                 "DelFile♂♂old.txt♂2020-05-06 07:08:09♂0♂old file",
                 "DelDir♂♂olddir♂2020-05-06 07:08:09♂0♂old folder",
                 "Run♂♂run.sh♂2020-05-06 07:08:09♂0♂a program",
-                "Odd♂♂odd.txt♂2020-05-06 07:08:09♂0♂unknown"));
+                "Odd♂♂odd.txt♂2020-05-06 07:08:09♂0♂unknown",
+                "Dir♂♂fivefields♂2020-05-06 07:08:09♂0"));
             File.WriteAllText(Path.Combine(app, "old.txt"), "x");
             Directory.CreateDirectory(Path.Combine(app, "olddir"));
             string ran = Path.Combine(app, "ran.txt");
@@ -122,6 +122,7 @@ namespace Update.Tests
                 Assert.Equal("hello", File.ReadAllText(Path.Combine(app, "bin", "a.txt")));
                 Assert.Equal(new DateTime(2020, 5, 6, 7, 8, 9), File.GetLastWriteTime(Path.Combine(app, "bin", "a.txt")));
                 Assert.True(Directory.Exists(Path.Combine(app, "newdir")));
+                Assert.True(Directory.Exists(Path.Combine(app, "fivefields")));
                 Assert.False(File.Exists(Path.Combine(app, "old.txt")));
                 Assert.False(Directory.Exists(Path.Combine(app, "olddir")));
                 Assert.True(File.Exists(ran));

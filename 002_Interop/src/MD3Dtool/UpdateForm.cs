@@ -203,7 +203,7 @@ namespace MD3Dtool
                 int Return = 3548;
                 try
                 {
-                    Return = Convert.ToInt16(ci.getValue("WEB_SERVERPORT"));
+                    Return = Convert.ToInt32(ci.getValue("WEB_SERVERPORT"));
                 }
                 catch { }
                 return Return;
@@ -340,7 +340,7 @@ namespace MD3Dtool
                 System.Windows.Forms.ListViewItem li = new System.Windows.Forms.ListViewItem(sArray[2]);
 
                 ListViewItem.ListViewSubItem lvi1 = new ListViewItem.ListViewSubItem(li, LocalVersion);
-                ListViewItem.ListViewSubItem lvi2 = new ListViewItem.ListViewSubItem(li, sArray[5]);
+                ListViewItem.ListViewSubItem lvi2 = new ListViewItem.ListViewSubItem(li, sArray.Length > 5 ? sArray[5] : "");
                 ListViewItem.ListViewSubItem lvi3 = new ListViewItem.ListViewSubItem(li, sArray[3]);
                 ListViewItem.ListViewSubItem lvi4 = new ListViewItem.ListViewSubItem(li, sArray[4]);
                 li.SubItems.AddRange(new ListViewItem.ListViewSubItem[] { lvi1, lvi2, lvi3, lvi4 });

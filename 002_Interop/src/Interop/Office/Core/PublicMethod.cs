@@ -47,15 +47,14 @@ namespace Interop.Office.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal string ReadRegedit(string key)
         {
-            RegistryKey softwareKey = (RegistryKey)OpenSubKey2(Registry.LocalMachine, "Software", true);
+            RegistryKey softwareKey = (RegistryKey)OpenSubKey2(Registry.LocalMachine, "Software", false);
             if (softwareKey == null)
             {
                 return "软件没有安装";
             }
-            RegistryKey subKey = softwareKey.OpenSubKey(KeyName, true);
+            RegistryKey subKey = softwareKey.OpenSubKey(KeyName, false);
             if (subKey == null)
             {
-                subKey = softwareKey.CreateSubKey(KeyName);
                 return "";
             }
             if (GetRegistryValue(subKey, key) == null)
@@ -87,16 +86,18 @@ namespace Interop.Office.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal string Serialize(object o, string SavePath)
         {// (新)：将对象(DataSet)转换为字节数组保存到文件,好处把对象当成字节
+            Stream stream = null;
             try
             {
                 IFormatter formatter = new BinaryFormatter();
-                Stream stream = new FileStream(SavePath, FileMode.Create, FileAccess.Write, FileShare.None);
+                stream = new FileStream(SavePath, FileMode.Create, FileAccess.Write, FileShare.None);
                 SerializeWith(formatter, stream, o);
                 CloseStream(stream);
                 DisposeStream(stream);
             }
             catch (Exception ex)
             {
+                if (stream != null) CloseStream(stream);
                 return "保存对象到文件时失败:" + (string)GetExceptionMessage(ex);
             }
             return "";
@@ -129,12 +130,13 @@ namespace Interop.Office.Core
         internal object deSerialize(string SavePath)
         {
             object result;
+            Stream stream = null;
             try
             {
                 if (FileExists(SavePath))
                 {
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(SavePath, FileMode.Open);
+                    stream = new FileStream(SavePath, FileMode.Open);
                     result = formatter.Deserialize(stream);
                     CloseStream(stream);
                     DisposeStream(stream);
@@ -146,6 +148,7 @@ namespace Interop.Office.Core
             }
             catch
             {
+                if (stream != null) CloseStream(stream);
                 result = null;
             }
             return result;
@@ -158,9 +161,10 @@ namespace Interop.Office.Core
         internal bool WriteFileByByte(string WritePath, byte[] byt)
         {
             bool result;
+            System.IO.Stream stream = null;
             try
             {
-                System.IO.Stream stream = System.IO.File.Open(WritePath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+                stream = System.IO.File.Open(WritePath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
                 WriteBytes(stream, byt, 0, byt.Length);
                 stream.Flush();
                 stream.Dispose();
@@ -168,6 +172,7 @@ namespace Interop.Office.Core
             }
             catch
             {
+                if (stream != null) DisposeStream(stream);
                 result = false;
             }
             return result;
@@ -180,9 +185,10 @@ namespace Interop.Office.Core
         internal bool WriteFileByByte(string WritePath, byte[] byt, int WriteLength)
         {
             bool result;
+            System.IO.Stream stream = null;
             try
             {
-                System.IO.Stream stream = System.IO.File.Open(WritePath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+                stream = System.IO.File.Open(WritePath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
                 stream.Write(byt, 0, WriteLength);
                 FlushStream(stream);
                 DisposeStream(stream);
@@ -190,6 +196,7 @@ namespace Interop.Office.Core
             }
             catch
             {
+                if (stream != null) DisposeStream(stream);
                 result = false;
             }
             return result;
@@ -221,7 +228,7 @@ namespace Interop.Office.Core
             }
             catch
             {
-                result = new byte[1];
+                result = null;
             }
             return result;
         }
@@ -280,7 +287,7 @@ namespace Interop.Office.Core
             {
                 return "";
             }
-            System.IO.FileStream stream = System.IO.File.Open(FullPath, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+            System.IO.FileStream stream = System.IO.File.Open(FullPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
             System.IO.TextReader reader = new System.IO.StreamReader(stream, System.Text.Encoding.Default);
             string text = (string)ReadToEndOf(reader);
             reader.Close();
@@ -301,7 +308,7 @@ namespace Interop.Office.Core
             {
                 return "";
             }
-            System.IO.FileStream stream = (System.IO.FileStream)OpenFile(FullPath, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+            System.IO.FileStream stream = (System.IO.FileStream)OpenFile(FullPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
             System.IO.TextReader reader = new System.IO.StreamReader(stream, encod);
             string text = reader.ReadToEnd();
             reader.Close();

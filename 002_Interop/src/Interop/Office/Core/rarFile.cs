@@ -57,18 +57,22 @@ namespace Interop.Office.Core
             object value;
             string winrarPatch;
 
-            // The key must exist, otherwise Key is null and the next line throws.
+            // When the key is missing, Key is null and only the bundled copy is looked for.
             Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
-            value = Key.GetValue("");
-            winrarPatch = value.ToString();
-            Key.Close();
-            // This strips the first character and the last six. For example, "C:\Program
-            // Files\WinRAR\WinRAR.exe" "%1" gives C:\Program Files\WinRAR\WinRAR.exe. A value
-            // shorter than seven characters throws here.
-            winrarPatch = winrarPatch.Substring(1, winrarPatch.Length - 7);
+            winrarPatch = "";
+            if (Key != null)
+            {
+                value = Key.GetValue("");
+                winrarPatch = value.ToString();
+                Key.Close();
+                // This strips the first character and the last six. For example, "C:\Program
+                // Files\WinRAR\WinRAR.exe" "%1" gives C:\Program Files\WinRAR\WinRAR.exe. A value
+                // shorter than seven characters throws here.
+                winrarPatch = winrarPatch.Substring(1, winrarPatch.Length - 7);
+            }
 
-            // The bundled copy under the startup folder is used only when the registered path does
-            // not exist on disk.
+            // The bundled copy under the startup folder is used when no archiver is registered or
+            // the registered path does not exist on disk.
             if (!File.Exists(winrarPatch))
             {
                 winrarPatch = AllData.StartUpPath + "\\Extra\\WinRAR.exe";
@@ -97,7 +101,7 @@ namespace Interop.Office.Core
 
                     // x extracts with folder paths kept, and -o+ overwrites existing files without
                     // asking.
-                    args = " x -ta-o+ -p1";
+                    args = " x -o+ -p1";
 
                     //filename wird übergeben
                     args = args + " -- " + QuoteArgument(rarFileToDecompress) + " " + QuoteArgument(directoryToSave);
@@ -109,6 +113,7 @@ namespace Interop.Office.Core
                 {
                 } while (!unRarProc.HasExited); //die Anwendung wird beendent
                 unRarProc.WaitForExit();
+                if (unRarProc.ExitCode != 0) deleteRarFile = false;
             }
             catch (Exception err)
             {
@@ -118,8 +123,8 @@ namespace Interop.Office.Core
 
                 
             }
-            // The archive is deleted only after the archiver has exited. Trimming quotes lets a
-            // path that was passed in already quoted still be found.
+            // The archive is deleted only after the archiver has exited with success. Trimming
+            // quotes lets a path that was passed in already quoted still be found.
             if (deleteRarFile) //Hier wird die .rar wieder gelöscht
                 File.Delete(rarFileToDecompress.Trim('\"'));
         }
@@ -156,7 +161,7 @@ namespace Interop.Office.Core
 
 
                 //Setting up the .rar extractor
-                rarSave = string.Format("-x + {0} {1}", QuoteArgument(rarName), QuoteArgument(unRarPath), rarName.Substring(0, rarName.LastIndexOf(".") - 1));
+                rarSave = string.Format("x {0} {1}", QuoteArgument(rarName), QuoteArgument(unRarPath + "\\" + rarName.Substring(0, rarName.LastIndexOf("."))));
 
                 processStartInfo = new ProcessStartInfo();
                 processStartInfo.FileName = winrarPatch;
@@ -210,7 +215,7 @@ namespace Interop.Office.Core
 
 
                 //Setting up the .rar extractor
-                rarSave = string.Format("-s- -x {0} {1}", QuoteArgument(rarName), QuoteArgument(unRarPath));
+                rarSave = string.Format("x -s- {0} {1}", QuoteArgument(rarName), QuoteArgument(unRarPath));
 
                     processStartInfo = new ProcessStartInfo();
                     processStartInfo.FileName = winrarPatch;
@@ -271,7 +276,7 @@ namespace Interop.Office.Core
 
                 
                 //Compression of the files with the setted patch and rarName are done here
-                rarSave = String.Format("a -m4 -r -- {0} {1} {2}", QuoteArgument(patch), QuoteArgument(rarName), QuoteArgument(rarFiles));
+                rarSave = String.Format("a -m4 -r -- {0} {1}", QuoteArgument(patch + "\\" + rarFiles), QuoteArgument(rarName));
 
 
                 processStartInfo = new ProcessStartInfo();
@@ -313,10 +318,14 @@ namespace Interop.Office.Core
                 string winrarPatch;
 
                 Key = Registry.ClassesRoot.OpenSubKey("WinRAR.exe\\shell\\open\\command");
-                value = Key.GetValue("");
-                winrarPatch = value.ToString();
-                Key.Close();
-                winrarPatch = winrarPatch.Substring(1, winrarPatch.Length - 7);
+                winrarPatch = "";
+                if (Key != null)
+                {
+                    value = Key.GetValue("");
+                    winrarPatch = value.ToString();
+                    Key.Close();
+                    winrarPatch = winrarPatch.Substring(1, winrarPatch.Length - 7);
+                }
 
                 // The bundled copy is used as a fallback, the same way as in DecompressRAR.
                 if (!File.Exists(winrarPatch))
@@ -331,13 +340,14 @@ namespace Interop.Office.Core
 
                 Process saveRarProc = new Process();
                 saveRarProc.StartInfo.FileName = winrarPatch;
-                // The archive path is passed first, then the source path.
-                saveRarProc.StartInfo.Arguments = QuoteArgument(rarFullPath) + " " + QuoteArgument(fullPath);
+                // The add command comes first, then the archive path, then the source path.
+                saveRarProc.StartInfo.Arguments = "a " + QuoteArgument(rarFullPath) + " " + QuoteArgument(fullPath);
                 saveRarProc.Start();
                 saveRarProc.WaitForExit();
+                if (saveRarProc.ExitCode != 0) deleteRarFile = false;
                 saveRarProc.Close();
-                // The source is removed only when the archive file exists after the archiver
-                // exits. Despite the parameter name, fullPath is the file that gets deleted.
+                // The source is removed only when the archiver succeeded and the archive file
+                // exists. Despite the parameter name, fullPath is the file that gets deleted.
                 if (deleteRarFile)
                     if(File.Exists(rarFullPath)) File.Delete(fullPath);
             }
