@@ -272,8 +272,8 @@ namespace MD3Dtool
             m_Dir_UpdateFile = Interop.Office.Core.AllData.StartUpPath;
 
             string[] sArray;
-            string strTemp;
-            string LocalVersion;
+            string strType;
+            string strOperation;
             bool flag;
             //初始化升级列表
             listCanUpdate.Items.Clear();
@@ -282,15 +282,15 @@ namespace MD3Dtool
                 sArray = item.Split('♂');
                 if (sArray.Length < 5) continue;
 
-                strTemp = sArray[0];
-                LocalVersion = sArray[0];
+                strType = sArray[0];
+                strOperation = sArray[0];
                 LocalFile = m_Dir_UpdateFile + "/" + sArray[2];
                 flag = false;
 
                 //检查更新出的文件
-                if (strTemp == "File")
+                if (strType == "File")
                 {
-                    LocalVersion = "更新文件";
+                    strOperation = "更新文件";
                     if (!System.IO.File.Exists(LocalFile))
                     {
                         flag = true;
@@ -302,35 +302,35 @@ namespace MD3Dtool
                     }
                 }
                 //检查更新出的目录
-                else if (strTemp == "Dir")
+                else if (strType == "Dir")
                 {
-                    LocalVersion = "创建目录";
+                    strOperation = "创建目录";
                     if (!System.IO.Directory.Exists(LocalFile)) flag = true;
                 }
-                else if (strTemp == "DelFile")
+                else if (strType == "DelFile")
                 {
-                    LocalVersion = "删除文件";
+                    strOperation = "删除文件";
                     if (System.IO.File.Exists(LocalFile)) flag = true;
                 }
-                else if (strTemp == "DelDir")
+                else if (strType == "DelDir")
                 {
-                    LocalVersion = "删除目录";
+                    strOperation = "删除目录";
                     if (System.IO.Directory.Exists(LocalFile)) flag = true;
                 }
-                else if (strTemp == "AddFilesTo")
+                else if (strType == "AddFilesTo")
                 {
-                    LocalVersion = "新增文件";
+                    strOperation = "新增文件";
                     if (!System.IO.File.Exists(LocalFile)) flag = true;
                 }
                 //检查启动文件
-                else if (strTemp == "Run")
+                else if (strType == "Run")
                 {
-                    LocalVersion = "运行程序";
+                    strOperation = "运行程序";
                     if (System.IO.File.Exists(LocalFile)) flag = true;
                 }
                 else
                 {
-                    LocalVersion = "未知的类型";
+                    strOperation = "未知的类型";
                     flag = true;
                 }
 
@@ -339,14 +339,14 @@ namespace MD3Dtool
                 //向上升级列表添加内容
                 System.Windows.Forms.ListViewItem li = new System.Windows.Forms.ListViewItem(sArray[2]);
 
-                ListViewItem.ListViewSubItem lvi1 = new ListViewItem.ListViewSubItem(li, LocalVersion);
+                ListViewItem.ListViewSubItem lvi1 = new ListViewItem.ListViewSubItem(li, strOperation);
                 ListViewItem.ListViewSubItem lvi2 = new ListViewItem.ListViewSubItem(li, sArray.Length > 5 ? sArray[5] : "");
                 ListViewItem.ListViewSubItem lvi3 = new ListViewItem.ListViewSubItem(li, sArray[3]);
                 ListViewItem.ListViewSubItem lvi4 = new ListViewItem.ListViewSubItem(li, sArray[4]);
                 li.SubItems.AddRange(new ListViewItem.ListViewSubItem[] { lvi1, lvi2, lvi3, lvi4 });
 
                 listCanUpdate.Items.Add(li);
-                if (LocalVersion != "未知的类型")
+                if (strOperation != "未知的类型")
                 {
                     sArray[1] = li.Index.ToString();
                     li.Tag = sArray;
@@ -444,21 +444,21 @@ namespace MD3Dtool
                 try
                 {
                     string strFileTime = sArray.Length > 3 ? sArray[3] : "";
-                    string strTemp = sArray[0];
+                    string strType = sArray[0];
                     sArray[3] = "下载完成";
                     string LocalFile = m_Dir_UpdateFile + "/" + sArray[2];
 
                     #region 检查更新出的文件
 
                     //检查更新出的文件
-                    if (strTemp == "File" || strTemp == "AddFilesTo")
+                    if (strType == "File" || strType == "AddFilesTo")
                     {
                         #region 下载文件
-                        string LocalFilePath = tsp.TCPDownFile(sArray[2], LocalFile);
+                        string DownResult = tsp.TCPDownFile(sArray[2], LocalFile);
                         //下载失败
-                        if (LocalFilePath.Length > 0)
+                        if (DownResult.Length > 0)
                         {
-                            throw new Exception("下载失败" + LocalFilePath);
+                            throw new Exception("下载失败" + DownResult);
                         }
 
                         FileInfo objFileInfo = new FileInfo(LocalFile);
@@ -477,7 +477,7 @@ namespace MD3Dtool
                     #region 检查更新出的目录
 
                     //检查更新出的目录
-                    else if (strTemp == "Dir")
+                    else if (strType == "Dir")
                     {
                         //如果不存在目录自动创建
                         if (!System.IO.Directory.Exists(LocalFile))
@@ -489,7 +489,7 @@ namespace MD3Dtool
 
                     #region 移除不需要文件
 
-                    else if (strTemp == "DelFile")
+                    else if (strType == "DelFile")
                     {
                         if (System.IO.File.Exists(LocalFile))
                         {
@@ -499,7 +499,7 @@ namespace MD3Dtool
                     #endregion
 
                     #region 删除目录
-                    else if (strTemp == "DelDir")
+                    else if (strType == "DelDir")
                     {
                         if (System.IO.Directory.Exists(LocalFile))
                         {
@@ -509,7 +509,7 @@ namespace MD3Dtool
                     #endregion
 
                     #region 检查启动文件
-                    else if (strTemp == "Run")
+                    else if (strType == "Run")
                     {
                         if (System.IO.File.Exists(LocalFile))
                         {
