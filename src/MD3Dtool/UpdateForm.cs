@@ -550,7 +550,6 @@ namespace MD3Dtool
             progressBar1.Value = e.ProgressPercentage;
             string[] sArray = (string[])e.UserState;
             System.Windows.Forms.ListViewItem li =
-                (System.Windows.Forms.ListViewItem)
                 listCanUpdate.Items[Convert.ToInt16(sArray[1])];
 
             System.Windows.Forms.ListViewItem.ListViewSubItem lvi;
