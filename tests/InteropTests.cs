@@ -73,7 +73,7 @@ namespace Update.Tests
             DataSet ds = new DataSet("d");
             ds.Tables.Add("t").Columns.Add("c");
             ds.Tables[0].Rows.Add("v");
-            Assert.Equal("v", pm.deSerialize2222(pm.Serialize(ds)).Tables["t"].Rows[0]["c"]);
+            Assert.Equal("v", pm.deSerializeDataSet(pm.Serialize(ds)).Tables["t"].Rows[0]["c"]);
 
             string path = Path.Combine(folder, "o.bin");
             Assert.Equal("", pm.Serialize(list, path));

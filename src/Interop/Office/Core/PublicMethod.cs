@@ -264,7 +264,7 @@ namespace Interop.Office.Core
         /// </summary>
         /// <returns>DataSet</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal System.Data.DataSet deSerialize2222(byte[] binaryData)
+        internal System.Data.DataSet deSerializeDataSet(byte[] binaryData)
         {
             System.IO.MemoryStream stream = new System.IO.MemoryStream(binaryData);
             System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
