@@ -35,7 +35,7 @@ namespace Interop.Office.Core
             {
                 subKey = softwareKey.CreateSubKey(KeyName);
             }
-            subKey.SetValue(key, (object)value);
+            subKey.SetValue(key, value);
             return Localization.StringTable.eh1msj65w(4904);
         }
         /// <summary>
