@@ -26,7 +26,7 @@ internal static int IndexOfChar(object e, char o)
 return ((string)e).IndexOf(o);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
-internal static object ToCharArray2(object e)
+internal static object ToCharArray(object e)
 {
 return ((string)e).ToCharArray();
 }

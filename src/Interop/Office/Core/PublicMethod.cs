@@ -30,7 +30,7 @@ namespace Interop.Office.Core
             {
                 return "无法访问权限";
             }
-            RegistryKey subKey = (RegistryKey)OpenSubKey2(softwareKey, KeyName, true);
+            RegistryKey subKey = (RegistryKey)OpenSubKey(softwareKey, KeyName, true);
             if (subKey == null)
             {
                 subKey = softwareKey.CreateSubKey(KeyName);
@@ -47,7 +47,7 @@ namespace Interop.Office.Core
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal string ReadRegedit(string key)
         {
-            RegistryKey softwareKey = (RegistryKey)OpenSubKey2(Registry.LocalMachine, "Software", false);
+            RegistryKey softwareKey = (RegistryKey)OpenSubKey(Registry.LocalMachine, "Software", false);
             if (softwareKey == null)
             {
                 return "软件没有安装";
@@ -366,7 +366,7 @@ namespace Interop.Office.Core
 
         #region 内置方法
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object OpenSubKey2(object key, object name, bool writable)
+        internal static object OpenSubKey(object key, object name, bool writable)
         {
             return ((Microsoft.Win32.RegistryKey)key).OpenSubKey((string)name, writable);
         }
